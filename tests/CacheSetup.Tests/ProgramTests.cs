@@ -84,5 +84,41 @@ namespace CacheSetup.Tests
             Assert.False(Directory.Exists(Path.Join(suite.BaseConfigPath, "Cache")));
             Assert.True(File.Exists(otherToml));
         }
+
+        [Fact]
+        public void LogonTaskIsMadeOnInstallAndRemovedOnUninstallWhileItIsStillThisInstalls()
+        {
+            using var suite = new Suite();
+            suite.Variables["PATH"] = $"{Path.Join(AppContext.BaseDirectory, "stubs")}:{Environment.GetEnvironmentVariable("PATH")}";
+            suite.Variables["userdomain"] = "DOMAIN";
+            suite.Variables["username"] = "user";
+            const string task = "<Task xmlns=\"http://schemas.microsoft.com/windows/2004/02/mit/task\"><Triggers><LogonTrigger><UserId /></LogonTrigger></Triggers>"
+                + "<Actions><Exec><Command /><WorkingDirectory /></Exec></Actions></Task>";
+            Suite.Write(Path.Join(suite.AddComponent("Cache", "cs-test-cache"), "schtask.xml"), task);
+            Suite.Write(Path.Join(suite.AddComponent("Other", "cs-test-other"), "schtask.xml"), task);
+
+            suite.Run("-i");
+
+            string cacheTask = Path.Join(suite.BaseConfigPath, "Cache", "schtask.xml");
+            string cacheXml = File.ReadAllText(cacheTask);
+            Assert.Contains("<UserId>DOMAIN\\user</UserId>", cacheXml);
+            Assert.Contains($"<Command>\"{Path.Join(suite.Root, "Cache")}\\cs-test-cache\"</Command>", cacheXml);
+            Assert.Contains($"<WorkingDirectory>{Path.Join(suite.Root, "Cache")}</WorkingDirectory>", cacheXml);
+            string scheduledCache = Path.Join(suite.Home, ".schtasks", "Omniverse Cache.xml");
+            Assert.Equal(cacheXml, File.ReadAllText(scheduledCache));
+
+            // Another install takes the Other component over.
+            string otherTask = Path.Join(suite.BaseConfigPath, "Other", "schtask.xml");
+            File.WriteAllText(otherTask, File.ReadAllText(otherTask).Replace(suite.Root, "/another/install"));
+            string otherToml = Path.Join(suite.BaseConfigPath, "Other", "Omniverse.toml");
+            File.WriteAllText(otherToml, File.ReadAllText(otherToml).Replace(suite.Root, "/another/install"));
+
+            suite.Run("-u");
+
+            Assert.False(File.Exists(cacheTask));
+            Assert.False(File.Exists(scheduledCache));
+            Assert.True(File.Exists(otherTask));
+            Assert.True(File.Exists(Path.Join(suite.Home, ".schtasks", "Omniverse Other.xml")));
+        }
     }
 }
