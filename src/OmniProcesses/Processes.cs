@@ -21,21 +21,22 @@ namespace OmniProcesses {
 
             ProcessName = ProcessName.ToLower().Replace(".exe", "");
 
-            try
+            foreach (Process process in Process.GetProcessesByName(ProcessName))
             {
-                foreach (Process process in Process.GetProcessesByName(ProcessName))
+                try
                 {
                     // The whole tree is killed so child processes don't keep files locked.
                     process.Kill(entireProcessTree: true);
                 }
+                catch{}
             }
-            catch{}
             
         }
 
         /// <summary>
-        /// With Wait true, blocks until exit and frees the handle. Otherwise the Process object is
-        /// left to the runtime. Redirected streams are never read.
+        /// With Wait true, blocks until exit and frees the handle; redirected output is drained and
+        /// dropped meanwhile so the child can't block on a full pipe. Otherwise the Process object is
+        /// left to the runtime and redirected streams are never read.
         /// </summary>
         public void StartProcess(string FileName, string Arguments = "", bool Wait = false, bool RedirectOutput = false, ProcessWindowStyle Style = ProcessWindowStyle.Normal)
         {
@@ -52,6 +53,11 @@ namespace OmniProcesses {
                         
             if (Wait)
             {
+                if (RedirectOutput)
+                {
+                    proc.BeginOutputReadLine();
+                    proc.BeginErrorReadLine();
+                }
                 proc.WaitForExit();
                 proc.Close();
             }

@@ -28,6 +28,13 @@ namespace CacheSetup.Tests
         }
 
         [Fact]
+        public void StartProcessWithWaitReturnsWhenTheChildFillsThePipe()
+        {
+            var start = System.Threading.Tasks.Task.Run(() => new Processes().StartProcess("sh", "-c \"head -c 1000000 /dev/zero; head -c 1000000 /dev/zero >&2\"", true, true));
+            Assert.True(start.Wait(30000));
+        }
+
+        [Fact]
         public void GetIsNullForAMissingFileTableOrKey()
         {
             using var suite = new Suite();
