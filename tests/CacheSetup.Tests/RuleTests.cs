@@ -28,10 +28,10 @@ namespace CacheSetup.Tests
         }
 
         [Fact]
-        public void StartProcessWithWaitReturnsWhenTheChildFillsThePipe()
+        public async System.Threading.Tasks.Task StartProcessWithWaitReturnsWhenTheChildFillsThePipe()
         {
             var start = System.Threading.Tasks.Task.Run(() => new Processes().StartProcess("sh", "-c \"head -c 1000000 /dev/zero; head -c 1000000 /dev/zero >&2\"", true, true));
-            Assert.True(start.Wait(30000));
+            Assert.Same(start, await System.Threading.Tasks.Task.WhenAny(start, System.Threading.Tasks.Task.Delay(30000)));
         }
 
         [Fact]
