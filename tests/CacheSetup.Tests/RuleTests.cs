@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Threading.Tasks;
 using OmniConfigCs;
 using OmniProcesses;
 using Xunit;
@@ -28,10 +29,10 @@ namespace CacheSetup.Tests
         }
 
         [Fact]
-        public async System.Threading.Tasks.Task StartProcessWithWaitReturnsWhenTheChildFillsThePipe()
+        public async Task StartProcessWithWaitReturnsWhenTheChildFillsThePipe()
         {
-            var start = System.Threading.Tasks.Task.Run(() => new Processes().StartProcess("sh", "-c \"head -c 1000000 /dev/zero; head -c 1000000 /dev/zero >&2\"", true, true));
-            Assert.Same(start, await System.Threading.Tasks.Task.WhenAny(start, System.Threading.Tasks.Task.Delay(30000)));
+            Task start = Task.Run(() => new Processes().StartProcess("sh", "-c \"head -c 1000000 /dev/zero; head -c 1000000 /dev/zero >&2\"", true, true));
+            Assert.Same(start, await Task.WhenAny(start, Task.Delay(30000)));
         }
 
         [Fact]
