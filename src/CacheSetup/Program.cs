@@ -19,13 +19,13 @@ namespace CacheSetup
         /// level below the suite root, next to its "configs" folder.
         /// </summary>
         private static readonly string AppPath = $"{Path.GetDirectoryName(Assembly.GetEntryAssembly().Location)}";
-        private static readonly string ConfigPath = $"{Path.GetFullPath(Path.Join(AppPath, "configs"))}";
+        private static readonly string ConfigPath = Path.GetFullPath(Path.Join(AppPath, "configs"));
         /// <summary>
         /// Parent of the app folder; each component is expected in RootPath/&lt;ProductName&gt;,
         /// which is what instdir and the task command are set to.
         /// </summary>
-        private static readonly string RootPath = $"{Path.GetFullPath(Path.Join(AppPath, ".."))}";
-        private static readonly string CacheSettingsYaml = $"{Path.GetFullPath(Path.Join(RootPath, "Cache", "config", "settings.yaml"))}";
+        private static readonly string RootPath = Path.GetFullPath(Path.Join(AppPath, ".."));
+        private static readonly string CacheSettingsYaml = Path.GetFullPath(Path.Join(RootPath, "Cache", "config", "settings.yaml"));
 
         private static OmniConfig omniConfig = new OmniConfig();
         private static OmniFileAttributes omniFileAttributes = new OmniFileAttributes();
@@ -149,7 +149,7 @@ namespace CacheSetup
         /// </summary>
         private static void UpdateDesktopFile(string ComponentConfigDir)
         {
-            OmniComponentConfig omniComponentConfig = new OmniComponentConfig(Path.Join(omniConfig.BaseConfigPath,  $"System Monitor", "Omniverse.toml"));
+            OmniComponentConfig omniComponentConfig = new OmniComponentConfig(Path.Join(omniConfig.BaseConfigPath,  "System Monitor", "Omniverse.toml"));
             string exePath = Path.Join(omniComponentConfig.InstallPath, omniComponentConfig.ExeName);
 
             // With no System Monitor TOML installed yet, the path given here depends on what
@@ -224,9 +224,9 @@ namespace CacheSetup
             Console.WriteLine($"Updating {destSchConfigFile}");
 
             OmniXmlConfig omniXmlConfig = new OmniXmlConfig();
-            omniXmlConfig.SetXmlElementValue(destSchConfigFile, "/ns:Task/ns:Triggers/ns:LogonTrigger/ns:UserId", $"{userId}");
-            omniXmlConfig.SetXmlElementValue(destSchConfigFile, "/ns:Task/ns:Actions/ns:Exec/ns:Command", $"{command}");
-            omniXmlConfig.SetXmlElementValue(destSchConfigFile, "/ns:Task/ns:Actions/ns:Exec/ns:WorkingDirectory", $"{exeDir}");
+            omniXmlConfig.SetXmlElementValue(destSchConfigFile, "/ns:Task/ns:Triggers/ns:LogonTrigger/ns:UserId", userId);
+            omniXmlConfig.SetXmlElementValue(destSchConfigFile, "/ns:Task/ns:Actions/ns:Exec/ns:Command", command);
+            omniXmlConfig.SetXmlElementValue(destSchConfigFile, "/ns:Task/ns:Actions/ns:Exec/ns:WorkingDirectory", exeDir);
 
             string fullTaskName = $"Omniverse {omniComponentConfig.ProductName}";
 
@@ -243,7 +243,7 @@ namespace CacheSetup
             string schtaskArgs = $"/Create /F /TN \"{fullTaskName}\" /XML \"{destSchConfigFile}\"";
 
             Console.WriteLine($"Calling {schtaskExe} {schtaskArgs}");
-            omniProcesses.StartProcess(schtaskExe, $"{schtaskArgs}", true, false, ProcessWindowStyle.Normal);
+            omniProcesses.StartProcess(schtaskExe, schtaskArgs, true, false, ProcessWindowStyle.Normal);
             Console.WriteLine();
 
         }
@@ -259,7 +259,7 @@ namespace CacheSetup
             string srcComponentTomlFile = Path.Join(ComponentConfigDir, "Omniverse.toml");
             if (! File.Exists(srcComponentTomlFile))
             {
-                Console.WriteLine($"Omniverse.toml not found, not a valid component dir");
+                Console.WriteLine("Omniverse.toml not found, not a valid component dir");
                 return;
             }
             OmniComponentConfig srcOmniComponentConfig = new OmniComponentConfig(srcComponentTomlFile);
@@ -269,7 +269,7 @@ namespace CacheSetup
             // or save its old settings over the new copy.
             omniProcesses.StopProcess(srcOmniComponentConfig.ExeName);
             
-            string destComponentTomlBaseDir = $"{Path.Join(omniConfig.BaseConfigPath, srcOmniComponentConfig.ProductName)}";
+            string destComponentTomlBaseDir = Path.Join(omniConfig.BaseConfigPath, srcOmniComponentConfig.ProductName);
 
             if (! Directory.Exists(destComponentTomlBaseDir))
             {
@@ -336,7 +336,7 @@ namespace CacheSetup
             string shortcutArgs = $"/LinkPath=\"{shortcutPath}\" /Target=\"{sourceExe}\"";
 
             Console.WriteLine($"Calling {shortcutsExe} {shortcutArgs}");
-            omniProcesses.StartProcess(shortcutsExe, $"{shortcutArgs}", true, false, ProcessWindowStyle.Normal);
+            omniProcesses.StartProcess(shortcutsExe, shortcutArgs, true, false, ProcessWindowStyle.Normal);
 
         }
 
@@ -419,7 +419,7 @@ namespace CacheSetup
 
             omniProcesses.StopProcess(omniComponentConfig.ExeName);
 
-            string destComponentTomlBaseDir = $"{Path.Join(omniConfig.BaseConfigPath, omniComponentConfig.ProductName)}";
+            string destComponentTomlBaseDir = Path.Join(omniConfig.BaseConfigPath, omniComponentConfig.ProductName);
 
             string destComponentTomlFile = Path.Join(destComponentTomlBaseDir, "Omniverse.toml");
 
@@ -439,7 +439,7 @@ namespace CacheSetup
             }
             else
             {
-                Console.WriteLine($"Component toml instdir doesn't match, skipping deletion");
+                Console.WriteLine("Component toml instdir doesn't match, skipping deletion");
             }
         }
 
@@ -503,7 +503,7 @@ namespace CacheSetup
             } 
             catch 
             {
-                Console.WriteLine($"Error removing Directory. Attempting delete per file/directory");
+                Console.WriteLine("Error removing Directory. Attempting delete per file/directory");
                 DirectoryInfo directoryInfo = new DirectoryInfo(DirectoryPath);
 
                 foreach (FileInfo file in directoryInfo.EnumerateFiles("*", SearchOption.AllDirectories))
